@@ -175,8 +175,29 @@ namespace Zalvazo.Package.CCFiles
 
             using (FileStream stream = new FileStream(fileName, FileMode.Create, FileAccess.Write))
             {
-                using (new BinaryWriter(stream))
+                using (var writer = new BinaryWriter(stream))
                 {
+                    // The header takes 40 bytes, so the palette follows it and the frames follow
+                    // the palette's 4-byte colors.
+                    ColorsCount = (uint)Colors.Count;
+                    ColorsAddress = 40;
+                    FramesCount = (uint)Frames.Count;
+                    FramesAddress = ColorsAddress + ColorsCount * 4;
+
+                    writer.Write(Header);
+                    writer.Write(Version);
+                    writer.Write(DataLenght);
+                    writer.Write(ID);
+                    writer.Write(TopLeftCornerX);
+                    writer.Write(TopLeftCornerY);
+                    writer.Write(BottomRightCornerX);
+                    writer.Write(BottomRightCornerY);
+                    writer.Write(ColorsCount);
+                    writer.Write(ColorsAddress);
+                    writer.Write(FramesCount);
+                    writer.Write(FramesAddress);
+                    Colors.ForEach(c => c.WriteRGBAData(writer));
+                    Frames.ForEach(f => f.WriteFrame(writer, this));
                 }
             }
         }

@@ -111,7 +111,7 @@ namespace Zalvazo.Package.ECFiles.Commons
             byte count = reader.ReadByte();
             if (count > 0)
             {
-                for (sbyte i = 0; i < count; i++)
+                for (byte i = 0; i < count; i++)
                 {
                     Delimiters.Add(new Delimiter(reader.ReadByte(), reader.ReadSByte(), reader.ReadUInt32()));
                 }
@@ -120,7 +120,7 @@ namespace Zalvazo.Package.ECFiles.Commons
             count = reader.ReadByte();
             if (count > 0)
             {
-                for (sbyte i = 0; i < count; i++)
+                for (byte i = 0; i < count; i++)
                 {
                     Statics.Add(new StaticItem(reader.ReadUInt32(), reader.ReadSByte(), reader.ReadUInt32()));
                 }
