@@ -170,7 +170,7 @@ namespace Zalvazo.Package.CCFiles
             }
             catch
             {
-                throw new Exception($"Invalid file name {Path.GetFileName(fileName)}!");
+                throw new Exception($"Invalid file name {fileName}!");
             }
 
             using (FileStream stream = new FileStream(fileName, FileMode.Create, FileAccess.Write))

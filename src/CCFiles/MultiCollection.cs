@@ -96,7 +96,7 @@ namespace Zalvazo.Package.CCFiles
             }
             catch
             {
-                throw new Exception($"Invalid file name {Path.GetFileName(fileName)}!");
+                throw new Exception($"Invalid file name {fileName}!");
             }
 
             using (var stream = new FileStream(fileName, FileMode.Create, FileAccess.Write))

@@ -59,7 +59,7 @@ namespace Zalvazo.Package.ClientsCommons
             }
             catch
             {
-                throw new Exception($"Invalid file name {Path.GetFileName(fileName)}!");
+                throw new Exception($"Invalid file name {fileName}!");
             }
 
             // FileMode.Create replaces any existing file of that name.

@@ -47,7 +47,7 @@ namespace Zalvazo.Package.ClientsCommons
             }
             catch
             {
-                throw new Exception(string.Format("Invalid file name {0}!", Path.GetFileName(fileName)));
+                throw new Exception(string.Format("Invalid file name {0}!", fileName));
             }
 
             // FileMode.Create overwrites an existing file.

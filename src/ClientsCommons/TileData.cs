@@ -292,7 +292,7 @@ namespace Zalvazo.Package.ClientsCommons
             }
             catch
             {
-                throw new Exception(string.Format("Invalid file name {0}!", Path.GetFileName(fileName)));
+                throw new Exception(string.Format("Invalid file name {0}!", fileName));
             }
 
             // FileMode.Create truncates an existing file. KRImage, CCImage, Sitting and the four
