@@ -58,7 +58,7 @@ namespace Zalvazo.Package.ClientsCommons
 
         public override int GetHashCode()
         {
-            return (int)((ID + Flag) + Text.GetHashCode());
+            return (int)(ID + Text.GetHashCode());
         }
 
         public bool Equals(ClilocEntry obj)

@@ -8,10 +8,10 @@ namespace Zalvazo.Package.Tests
     public class TileTests
     {
         [Fact]
-        public void ReadsBackAWrittenTileWith200Statics()
+        public void ReadsBackAWrittenTileWith200DelimitersAnd200Statics()
         {
             var tile = new Tile(1, 2, -5, 300);
-            for (int i = 0; i < 3; i++) tile.Delimiters.Add(new Tile.Delimiter((byte)i, (sbyte)-i, (uint)(1000 + i)));
+            for (int i = 0; i < 200; i++) tile.Delimiters.Add(new Tile.Delimiter((byte)i, (sbyte)-i, (uint)(1000 + i)));
             for (int i = 0; i < 200; i++) tile.Statics.Add(new Tile.StaticItem((uint)i, (sbyte)(i - 100), (uint)(i * 7)));
             var data = TestData.Bytes(w => { tile.WriteData(w); w.Write((byte)0xEE); });
 
