@@ -368,8 +368,8 @@ namespace Zalvazo.Package.ClientsCommons
                     // Write Properties
                     WriteProperties(writer);
 
-                    // Write Data
-                    WriteData(writer);
+                    // Write StacksAliases
+                    WriteStacksAliases(writer);
 
                     // Write Appearances
                     WriteAppearances(writer);
@@ -616,7 +616,7 @@ namespace Zalvazo.Package.ClientsCommons
         /// Writes the stack-alias block that ReadStacksAliases parses. It must stay between the
         /// properties and the appearances in Save.
         /// </summary>
-        private void WriteData(BinaryWriter writer)
+        private void WriteStacksAliases(BinaryWriter writer)
         {
             writer.Write((uint)StackAliases.Count);
             if (StackAliases.Count > 0)
