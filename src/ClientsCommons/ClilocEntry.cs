@@ -7,7 +7,6 @@
 using System;
 using System.IO;
 using System.Text;
-using Zalvazo.Package.ClientsCommons;
 
 namespace Zalvazo.Package.ClientsCommons
 {
@@ -88,9 +87,9 @@ namespace Zalvazo.Package.ClientsCommons
             writer.Write(Flag);
 
             // Byte count of the UTF-8 form. For example, "é" writes a length of 2, not 1.
-            var length = Encoding.UTF8.GetBytes(Text);
-            writer.Write((ushort)length.Length);
-            writer.Write(length);
+            var textBytes = Encoding.UTF8.GetBytes(Text);
+            writer.Write((ushort)textBytes.Length);
+            writer.Write(textBytes);
         }
     }
 }
