@@ -6,6 +6,7 @@
  * a clone in Image. Save takes its dimensions from Image, encodes the rows with GetLinePixels, and
  * back-fills each row's offset after placing its runs.
  */
+using Zalvazo.Package.ClientsCommons;
 using Zalvazo.Package.Imaging;
 using System;
 using System.Collections.Generic;
@@ -125,9 +126,9 @@ namespace Zalvazo.Package.CCFiles
                         writer.BaseStream.Seek(off, SeekOrigin.Begin);
                         for (int i = 0; i < line.Count; i++)
                         {
-                            var key = line[i];
-                            writer.Write((Int16)key.Key);
-                            writer.Write((Int16)key.Value);
+                            var run = line[i];
+                            writer.Write(run.Key);
+                            writer.Write(run.Value);
                         }
                         off = writer.BaseStream.Position;
                     }
@@ -170,7 +171,7 @@ namespace Zalvazo.Package.CCFiles
                             var pIndex = 0;
                             for (var p = 0; p < pSize; p++)
                             {
-                                var color = new Zalvazo.Package.ClientsCommons.ColorData(reader.ReadUInt16()).Color;
+                                var color = new ColorData(reader.ReadUInt16()).Color;
                                 var rle = reader.ReadUInt16();
                                 for (var x = 0; x < rle; x++)
                                 {
@@ -202,7 +203,7 @@ namespace Zalvazo.Package.CCFiles
                     var current = new KeyValuePair<UInt16, UInt16>();
                     for (int x = 0; x < Width; x++)
                     {
-                        var color = new Zalvazo.Package.ClientsCommons.ColorData(bitmap.GetPixel(x, y)).ColorRGB555;
+                        var color = new ColorData(bitmap.GetPixel(x, y)).ColorRGB555;
                         // A default pair means no run has started yet. After the first pixel the
                         // count is at least 1, so this matches only at the start of a row.
                         if (current.Equals(default(KeyValuePair<UInt16, UInt16>)))
