@@ -414,10 +414,10 @@ namespace Zalvazo.Package.ClientsCommons
                     TileID = reader.ReadUInt32();
 
                     // Read bool 1
-                    UnknowBool1 = System.Convert.ToBoolean(reader.ReadByte());
+                    UnknowBool1 = Convert.ToBoolean(reader.ReadByte());
 
                     // Read bool 2
-                    UnknowBool2 = System.Convert.ToBoolean(reader.ReadByte());
+                    UnknowBool2 = Convert.ToBoolean(reader.ReadByte());
 
                     // Read Float 1
                     UnknowFloat1 = reader.ReadSingle();
